@@ -20,7 +20,7 @@ namespace GifImage
     public class GifAnimation
     {
         public ApplicationExt Application;
-        public bool UseGlobalColorTableOnly; //总是只用全局颜色表
+        public bool UseGlobalColorTableOnly;
         public Size Screen;
         GraphicControlExt control;
         List<Bitmap> frames = new List<Bitmap>();
@@ -45,11 +45,12 @@ namespace GifImage
             w.Write((short)Screen.Height);
             w.Write(new byte[] { 0xF6, 0, 0 });
             //5x5x5色立方，共128项
-            for (int i = 0; i < 125; i++)
+            byte[] table = new byte[384];
+            for (int i = 0; i < 375; i++)
             {
-                w.Write(new byte[] { (byte)(i / 25 * 255 / 4), (byte)(i / 5 % 5 * 255 / 4), (byte)(i % 5 * 255 / 4) });
+                table[i] = (byte)(i / 3 / (int)Math.Pow(5, 2 - i % 3) % 5 * 255 / 4);
             }
-            w.Write(new byte[9]);
+            w.Write(table);
             if (Application != null)
             {
                 w.Write(new byte[] { 0x21, 0xFF, 11 });
@@ -65,7 +66,9 @@ namespace GifImage
                 w.Write(new byte[] { 0, 0, 0x2C, 0, 0, 0, 0 });
                 w.Write((short)bmp.Width);
                 w.Write((short)bmp.Height);
-                w.Write(new byte[] { 0, 7 });
+                w.Write((byte)(UseGlobalColorTableOnly ? 0 : 0x86));
+                w.Write(table, 0, UseGlobalColorTableOnly ? 0 : 384); //局部颜色表
+                w.Write((byte)7);
                 //不压缩，每段先写清除码
                 int n = bmp.Width * bmp.Height;
                 for (int i = 0; i < n; i++)
