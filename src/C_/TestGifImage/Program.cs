@@ -6,7 +6,7 @@ namespace ConsoleApplication1
     {
         static void Main(string[] args)
         {
-            System.IO.FileStream file2 = new System.IO.FileStream("Out.gif", System.IO.FileMode.Create);
+            System.IO.FileStream file = new System.IO.FileStream("Out.gif", System.IO.FileMode.Create);
 
             System.Drawing.Bitmap img = new System.Drawing.Bitmap(100, 100);
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(img);
@@ -45,9 +45,9 @@ namespace ConsoleApplication1
             img.Dispose();
 
 
-            anim.Save(file2);
+            anim.Save(file);
             
-            file2.Close();
+            file.Close();
             Console.WriteLine(anim.Screen.Width + "x" + anim.Screen.Height);
         }
     }
