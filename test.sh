@@ -1,7 +1,7 @@
 #!/bin/sh
 set -e
-dotnet build -v q src/C_/TestGifImage
-mono src/C_/TestGifImage/bin/Debug/net48/TestGifImage.exe | grep -qx 100x100
+dotnet build -v q src/C#/TestGifImage
+mono src/C#/TestGifImage/bin/Debug/net48/TestGifImage.exe | grep -qx 100x100
 [ "$(identify -format '%wx%h\n' Out.gif | grep -cx 100x100)" = 36 ]
 identify -verbose Out.gif | grep -q 'Iterations: 0'
 h=$(identify -verbose 'Out.gif[20]' | sed -n '/Histogram:/,/Colormap/p')
